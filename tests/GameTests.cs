@@ -392,6 +392,7 @@ public class GameTests
         Assert.True(Shown("PanelWizard") && coin.activeSelf);
         float[] slow = { Turn(saw, "wait 0.5"), Turn(club, "wait 0.5"), Turn(mover, "wait 0.5") };
         Assert.Equal(normal.Select(t => t / 5), slow, (a, b) => Math.Abs(a - b) < 0.5f);
+        Assert.Equal("3.5", Label("TextWizardCountdown"));
         Run("click Inventory");
         Assert.DoesNotContain(Children<ButtonWizardScript>(Find<WorldScript>().PanelInventory), b => b.GetComponent<Button>().interactable);
         Run("click Close", "wait 5");
