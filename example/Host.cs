@@ -54,7 +54,7 @@ public static class Host
                 case "": return "";
                 case "click": return Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 1);
                 case "hold": return Hold(words[1], words[2]);
-                case "wait": Frames(Frames(words[1])); return "";
+                case "wait": Frames(FrameCount(words[1])); return "";
                 case "back": Engine.Press(KeyCode.Escape); Frames(1); return "";
                 case "show": return Show();
                 case "quit": Engine.Quit = true; return "";
@@ -80,7 +80,7 @@ public static class Host
     /// <summary>Presses the control down, plays the seconds, releases it.</summary>
     static string Hold(string name, string seconds)
     {
-        int frames = Frames(seconds);
+        int frames = FrameCount(seconds);
         EventTrigger control = Walk().Select(x => x.go.GetComponent<EventTrigger>())
             .FirstOrDefault(t => t != null && t.gameObject.name == name);
         if (control == null) return "no active control " + name + "\n";
@@ -90,7 +90,7 @@ public static class Host
         return "";
     }
 
-    static int Frames(string seconds) => (int)Math.Round(float.Parse(seconds, Invariant) * 60);
+    static int FrameCount(string seconds) => (int)Math.Round(float.Parse(seconds, Invariant) * 60);
 
     /// <summary>Plays frames; a frame that loads a scene is followed by the new scene's first.</summary>
     static void Frames(int count)
