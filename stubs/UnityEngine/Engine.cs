@@ -101,21 +101,21 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Scene objects, depth first; with <paramref name="activeOnly"/> the active ones.</summary>
-        internal static IEnumerable<GameObject> SceneObjects(bool activeOnly)
+        /// <summary>The active scene objects, depth first.</summary>
+        internal static IEnumerable<GameObject> SceneObjects()
         {
             var stack = new Stack<GameObject>(roots.AsEnumerable().Reverse());
             while (stack.Count > 0)
             {
                 GameObject go = stack.Pop();
-                if (activeOnly && !go.activeSelf) continue;
+                if (!go.activeSelf) continue;
                 yield return go;
                 for (int i = go.transform.children.Count - 1; i >= 0; i--) stack.Push(go.transform.children[i].gameObject);
             }
         }
 
         static List<MonoBehaviour> Behaviours() =>
-            SceneObjects(true).SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList();
+            SceneObjects().SelectMany(go => go.components.OfType<MonoBehaviour>()).ToList();
 
         static bool Alive(Behaviour b) =>
             b.enabled && b.gameObject.activeInHierarchy && b.gameObject.components.Contains(b);
@@ -185,7 +185,7 @@ namespace UnityEngine
         /// </summary>
         static void Physics()
         {
-            List<GameObject> active = SceneObjects(true).ToList();
+            List<GameObject> active = SceneObjects().ToList();
             foreach (GameObject go in active)
             {
                 Rigidbody2D body = go.GetComponent<Rigidbody2D>();

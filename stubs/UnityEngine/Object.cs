@@ -19,7 +19,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Component
         {
-            foreach (GameObject go in Engine.SceneObjects(true))
+            foreach (GameObject go in Engine.SceneObjects())
             {
                 T found = go.GetComponent<T>();
                 if (found != null) return found;
@@ -94,7 +94,7 @@ namespace UnityEngine
         /// <summary>The first active scene object with this name.</summary>
         public static GameObject Find(string name)
         {
-            foreach (GameObject go in Engine.SceneObjects(true))
+            foreach (GameObject go in Engine.SceneObjects())
             {
                 if (go.name == name) return go;
             }

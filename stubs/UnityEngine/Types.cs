@@ -2,6 +2,7 @@
 // components, with only the members that src/ and the host use. Art is blank named Sprites.
 using System;
 using System.Globalization;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -145,11 +146,8 @@ namespace UnityEngine
         {
             get
             {
-                foreach (GameObject go in Engine.SceneObjects(true))
-                {
-                    if (go.CompareTag("MainCamera") && go.GetComponent<Camera>() != null) return go.GetComponent<Camera>();
-                }
-                return null;
+                return Engine.SceneObjects().Where(go => go.CompareTag("MainCamera"))
+                    .Select(go => go.GetComponent<Camera>()).FirstOrDefault(camera => camera != null);
             }
         }
     }
