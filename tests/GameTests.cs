@@ -54,6 +54,9 @@ public class GameTests
 
     static Vector3 PlayerAt => GameObject.Find("Player(Clone)").transform.position;
 
+    /// <summary>The sprite of the coin in the Show zone, shown only while items are visible.</summary>
+    static GameObject HiddenCoin => GameObject.Find("Coin2").GetComponent<HideScript>().Sprite;
+
     static PlayerData Player => Find<DataLoaderScript>().GetPlayerData();
 
     static ButtonQuestScript[] QuestButtons => Children<ButtonQuestScript>(Find<MenuManagerScript>().ParentQuestSelection);
@@ -293,11 +296,11 @@ public class GameTests
         Open();
         Run("click Play", "click Start");
         Assert.False(Find<GroundTileScript>().Grid.activeSelf);
-        Assert.False(GameObject.Find("Coin2").GetComponent<HideScript>().Sprite.activeSelf);
+        Assert.False(HiddenCoin.activeSelf);
         Run("hold Right 0.5");
-        Assert.True(GameObject.Find("Coin2").GetComponent<HideScript>().Sprite.activeSelf);
+        Assert.True(HiddenCoin.activeSelf);
         Run("hold Left 0.5");
-        Assert.False(GameObject.Find("Coin2").GetComponent<HideScript>().Sprite.activeSelf);
+        Assert.False(HiddenCoin.activeSelf);
     }
 
     [Fact]
@@ -344,7 +347,7 @@ public class GameTests
         Open();
         Run("click Quests", "click ButtonQuest(Clone)", "click Start", "hold Up 3");
         Assert.True(Shown("PanelEnd") && !Shown("PanelControls"));
-        Assert.True(GameObject.Find("Coin2").GetComponent<HideScript>().Sprite.activeSelf);
+        Assert.True(HiddenCoin.activeSelf);
         Run("click Next");
         Assert.Equal(2, Scene);
         Assert.Equal("Q2", Label("TextLevel"));
@@ -380,7 +383,7 @@ public class GameTests
         Open();
         Run("click Play", "click Start");
         GameObject saw = Find<SawScript>().Saw, club = Find<KeuleScript>().Keule, mover = Find<MoveRotateScript>().gameObject;
-        GameObject coin = GameObject.Find("Coin2").GetComponent<HideScript>().Sprite;
+        GameObject coin = HiddenCoin;
         float[] normal = { Turn(saw, "wait 0.5"), Turn(club, "wait 0.5"), Turn(mover, "wait 0.5") };
         Run("click Inventory");
         Assert.Equal(0, Time.timeScale);
