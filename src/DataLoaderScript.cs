@@ -85,7 +85,7 @@ public class DataLoaderScript : MonoBehaviour
             // SaveDataBinder.
             bf.Binder = new SaveDataBinder();
             // 3
-            FileStream file = File.Open(Application.persistentDataPath + fileName, FileMode.Open);
+            FileStream file = File.Open(Path.Combine(Application.persistentDataPath, fileName), FileMode.Open);
             // 4
             PD = (PlayerData)bf.Deserialize(file);
             // 5
@@ -130,11 +130,11 @@ public class DataLoaderScript : MonoBehaviour
 
         if (DoesFileExist(fileName))
         {
-            file = File.Open(Application.persistentDataPath + fileName, FileMode.Open);
+            file = File.Open(Path.Combine(Application.persistentDataPath, fileName), FileMode.Open);
         }
         else
         {
-            file = File.Create(Application.persistentDataPath + fileName);
+            file = File.Create(Path.Combine(Application.persistentDataPath, fileName));
         }
 
         // 4
@@ -156,7 +156,7 @@ public class DataLoaderScript : MonoBehaviour
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SaveDataBinder();
             // 3
-            FileStream file = File.Open(Application.persistentDataPath + fileName, FileMode.Open);
+            FileStream file = File.Open(Path.Combine(Application.persistentDataPath, fileName), FileMode.Open);
             // 4
             QD = (QuestData)bf.Deserialize(file);
             // 5
@@ -298,11 +298,11 @@ public class DataLoaderScript : MonoBehaviour
 
         if (DoesFileExist(fileName))
         {
-            file = File.Open(Application.persistentDataPath + fileName, FileMode.Open);
+            file = File.Open(Path.Combine(Application.persistentDataPath, fileName), FileMode.Open);
         }
         else
         {
-            file = File.Create(Application.persistentDataPath + fileName);
+            file = File.Create(Path.Combine(Application.persistentDataPath, fileName));
         }
 
         // 4
@@ -341,7 +341,7 @@ public class DataLoaderScript : MonoBehaviour
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SaveDataBinder();
             // 3
-            FileStream file = File.Open(Application.persistentDataPath + fileName, FileMode.Open);
+            FileStream file = File.Open(Path.Combine(Application.persistentDataPath, fileName), FileMode.Open);
             // 4
             SD = (SettingsData)bf.Deserialize(file);
             // 5
@@ -379,11 +379,11 @@ public class DataLoaderScript : MonoBehaviour
 
         if (DoesFileExist(fileName))
         {
-            file = File.Open(Application.persistentDataPath + fileName, FileMode.Open);
+            file = File.Open(Path.Combine(Application.persistentDataPath, fileName), FileMode.Open);
         }
         else
         {
-            file = File.Create(Application.persistentDataPath + fileName);
+            file = File.Create(Path.Combine(Application.persistentDataPath, fileName));
         }
 
         // 4
@@ -398,7 +398,7 @@ public class DataLoaderScript : MonoBehaviour
 
     private bool DoesFileExist(string s)
     {
-        if (File.Exists(Application.persistentDataPath + s))
+        if (File.Exists(Path.Combine(Application.persistentDataPath, s)))
         {
             return true;
         }

@@ -53,6 +53,7 @@ public class WorldScript : MonoBehaviour
     QuestData.Quest NextQuest;
 
     int CoinsAtStart;
+    int CoinsCollected;
     float WizardCountdown = 0;
 
     // Start is called before the first frame update
@@ -145,11 +146,13 @@ public class WorldScript : MonoBehaviour
     }
     public void ShowGameOver(bool b)
     {
-        // On game over player data is saved only when coins dropped below the start value, i.e.
-        // after buying a power-up, so spent coins stay spent while coins collected in a lost run
-        // are not saved.
-        if (b == true && playerData.GetCoins()<CoinsAtStart)
+        // On game over player data is saved only when coins, less those collected in this run,
+        // dropped below the start value, i.e. after buying a power-up, so spent coins stay spent
+        // while coins collected in a lost run are not saved.
+        if (b == true && playerData.GetCoins() - CoinsCollected < CoinsAtStart)
         {
+            playerData.RemoveCoins(CoinsCollected);
+            CoinsCollected = 0;
             ScriptDataLoader.SavePlayerData();
         }
         PanelGameOver.SetActive(b);
@@ -388,6 +391,7 @@ public class WorldScript : MonoBehaviour
     public void AddCoins(int i)
     {
         this.playerData.AddCoins(i);
+        CoinsCollected += i;
         PlayCoinSound();
         UpdateTextCoins();
     }

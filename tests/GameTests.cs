@@ -16,7 +16,7 @@ using Xunit;
 /// </summary>
 public class GameTests
 {
-    static string NewDataPath() => Path.Combine(Directory.CreateTempSubdirectory().FullName, "save");
+    static string NewDataPath() => Directory.CreateTempSubdirectory().FullName;
 
     static string Open()
     {
@@ -84,14 +84,14 @@ public class GameTests
         Assert.Equal(new[] { 1, 2, 3 }, loader.GetQuestData().GetListQuests().Select(q => q.QuestNumber));
         Assert.Equal(new[] { true, false, false }, loader.GetQuestData().GetListQuests().Select(q => q.Playable));
         Assert.False(loader.GetSettings().SoundOn);
-        Assert.All(new[] { "Player", "QuestData", "SettingsData" }, f => Assert.True(File.Exists(dataPath + f + ".dat")));
+        Assert.All(new[] { "Player", "QuestData", "SettingsData" }, f => Assert.True(File.Exists(Path.Combine(dataPath, f + ".dat"))));
 
         loader.GetPlayerData().AddCoins(25);
         loader.SavePlayerData();
         loader.Init();
         Assert.Equal(525, loader.GetPlayerData().GetCoins());
 
-        using (FileStream file = File.Create(dataPath + "SettingsData.dat"))
+        using (FileStream file = File.Create(Path.Combine(dataPath, "SettingsData.dat")))
         {
             new BinaryFormatter().Serialize(file, new Version(1, 0));
         }
