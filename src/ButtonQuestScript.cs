@@ -56,12 +56,12 @@ public class ButtonQuestScript : MonoBehaviour {
     }
 
 
-    public void UpdateButton(QuestData questmanager,SettingsData settings)
+    public void UpdateButton(QuestData questData,SettingsData settings)
     {
         bool TextActive = false;
 
         // Throws if no quest with this build exists.
-        QuestData.Quest Q = questmanager.GetQuestByBuild(BuildNr);
+        QuestData.Quest Q = questData.GetQuestByBuild(BuildNr);
 
         bool playable = Q.Playable;
         bool accomplished = Q.Accomplished;

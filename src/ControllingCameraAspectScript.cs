@@ -39,9 +39,9 @@ public class ControllingCameraAspectScript : MonoBehaviour {
     private void Variante1()
     {    
 
-        float ApsectRatiosFactor =  targetAspectRatio1 / targetAspectRatio2;
+        float AspectRatiosFactor =  targetAspectRatio1 / targetAspectRatio2;
         float windowaspect = (float)Screen.width / (float)Screen.height;
-        float scaleheight = windowaspect / ApsectRatiosFactor;
+        float scaleheight = windowaspect / AspectRatiosFactor;
 
             if (scaleheight < 1.0f)
             {
@@ -79,9 +79,9 @@ public class ControllingCameraAspectScript : MonoBehaviour {
     {
 
 
-        float ApsectRatiosFactor = targetAspectRatio1 / targetAspectRatio2;
+        float AspectRatiosFactor = targetAspectRatio1 / targetAspectRatio2;
         float windowaspect = (float)Screen.width / (float)Screen.height;
-        float scaleheight = windowaspect / ApsectRatiosFactor;
+        float scaleheight = windowaspect / AspectRatiosFactor;
 
         if (scaleheight < 1f)
         {

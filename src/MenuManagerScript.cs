@@ -79,9 +79,9 @@ public class MenuManagerScript : MonoBehaviour
             {
                 GameObject ButtonQuest = Instantiate(PrefabButtonQuest);
                 ButtonQuest.transform.SetParent(ParentQuestSelection.transform);
-                ButtonQuestScript quetButtonScript = ButtonQuest.GetComponent<ButtonQuestScript>();
-                quetButtonScript.Init(quest);
-                ListButtonQuests.Add(quetButtonScript);
+                ButtonQuestScript questButtonScript = ButtonQuest.GetComponent<ButtonQuestScript>();
+                questButtonScript.Init(quest);
+                ListButtonQuests.Add(questButtonScript);
             }            
         }
 

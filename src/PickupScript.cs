@@ -5,7 +5,7 @@ public class PickupScript : MonoBehaviour {
     public bool Gold, Silver, Bronze;
     public int value;
 
-    private GameScript ScriptpGame;
+    private GameScript ScriptGame;
     private CollectedScript ScriptCollected;
     DestroyScript ScriptDestroy;
 
@@ -14,7 +14,7 @@ public class PickupScript : MonoBehaviour {
     // Use this for initialization
     void Start () {
 
-        ScriptpGame = FindObjectOfType<GameScript>();
+        ScriptGame = FindObjectOfType<GameScript>();
         ScriptCollected = GetComponent<CollectedScript>();
         ScriptDestroy = GetComponent<DestroyScript>();
         ScriptHide = GetComponent<HideScript>();
@@ -28,7 +28,7 @@ public class PickupScript : MonoBehaviour {
     {
         if (collision.gameObject.CompareTag("Player"))
         {
-            ScriptpGame.CollectPickup(this);
+            ScriptGame.CollectPickup(this);
             Destroy(gameObject.GetComponent<CircleCollider2D>());
             Move();
         }

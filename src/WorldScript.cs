@@ -195,7 +195,7 @@ public class WorldScript : MonoBehaviour
         if (b == true)
         {
             Time.timeScale = 0;
-            UpdateInventary();
+            UpdateInventory();
         }
         else
         {
@@ -275,7 +275,7 @@ public class WorldScript : MonoBehaviour
     public void BuyWizardSlowMotion(ButtonWizardScript script)
     {
         ShowInventory(false);
-        // No coin check here; the buttons are enabled in UpdateInventary based on player data.
+        // No coin check here; the buttons are enabled in UpdateInventory based on player data.
         this.playerData.RemoveCoins(script.Cost);
         this.playerData.AddWizardUsed();
         this.ScriptGame.StartSlowMotion(script.Units);
@@ -320,7 +320,7 @@ public class WorldScript : MonoBehaviour
     }
 
     
-    void UpdateInventary()
+    void UpdateInventory()
     {
         ButtonWizardScript script1 = this.ButtonWizardSlow1.GetComponent<ButtonWizardScript>();
         script1.UpdateVisibility(playerData, ScriptGame);
