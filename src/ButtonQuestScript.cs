@@ -27,7 +27,7 @@ public class ButtonQuestScript : MonoBehaviour {
         button.onClick.AddListener(GoToScene);
 
         TextNumber.text = quest.QuestNumber.ToString();
-        TextBestTime.text = GetStringMMss(quest.BestTime).ToString();
+        TextBestTime.text = GetStringMMss(quest.BestTime);
 
         BuildNr = quest.BuildNr;
 
@@ -90,7 +90,7 @@ public class ButtonQuestScript : MonoBehaviour {
     private void SetButtonActive(bool b)
     {
 
-        button.interactable = (b);
+        button.interactable = b;
         TextNumber.gameObject.SetActive(b);
         TextBestTime.gameObject.SetActive(b);
 

@@ -208,7 +208,7 @@ public class DataLoaderScript : MonoBehaviour
 
             string[] temp = line.Split(',');
 
-            string type = temp[2].ToString();
+            string type = temp[2];
 
 
             if (!type.Equals("quest"))

@@ -49,7 +49,7 @@ public class GameScript : MonoBehaviour
     }
     private void InitBackground()
     {
-        GameObject background = Instantiate(PrefabBackground);        
+        Instantiate(PrefabBackground);        
     }
     void InitPlayer()
     {

@@ -100,7 +100,7 @@ public class MenuManagerScript : MonoBehaviour
     }
     void CreateBackground()
     {
-        GameObject background = Instantiate(PrefabBackground);
+        Instantiate(PrefabBackground);
     }
 
     //Eventlistener
@@ -273,7 +273,6 @@ public class MenuManagerScript : MonoBehaviour
     }
     bool SceneExists(int iBuild)
     {
-        bool bSceneExists = Application.CanStreamedLevelBeLoaded(iBuild);
-        return bSceneExists;
+        return Application.CanStreamedLevelBeLoaded(iBuild);
     }
 }

@@ -322,26 +322,17 @@ public class WorldScript : MonoBehaviour
     
     void UpdateInventory()
     {
-        ButtonWizardScript script1 = this.ButtonWizardSlow1.GetComponent<ButtonWizardScript>();
-        script1.UpdateVisibility(playerData, ScriptGame);
-        ButtonWizardScript script2 = this.ButtonWizardSlow2.GetComponent<ButtonWizardScript>();
-        script2.UpdateVisibility(playerData, ScriptGame);
-        ButtonWizardScript script3 = this.ButtonWizardSlow3.GetComponent<ButtonWizardScript>();
-        script3.UpdateVisibility(playerData, ScriptGame);
+        this.ButtonWizardSlow1.GetComponent<ButtonWizardScript>().UpdateVisibility(playerData, ScriptGame);
+        this.ButtonWizardSlow2.GetComponent<ButtonWizardScript>().UpdateVisibility(playerData, ScriptGame);
+        this.ButtonWizardSlow3.GetComponent<ButtonWizardScript>().UpdateVisibility(playerData, ScriptGame);
 
-        ButtonWizardScript script4 = this.ButtonWizardVisibility1.GetComponent<ButtonWizardScript>();
-        script4.UpdateVisibility(playerData, ScriptGame);
-        ButtonWizardScript script5 = this.ButtonWizardVisibility2.GetComponent<ButtonWizardScript>();
-        script5.UpdateVisibility(playerData, ScriptGame);
-        ButtonWizardScript script6 = this.ButtonWizardVisibility3.GetComponent<ButtonWizardScript>();
-        script6.UpdateVisibility(playerData, ScriptGame);
+        this.ButtonWizardVisibility1.GetComponent<ButtonWizardScript>().UpdateVisibility(playerData, ScriptGame);
+        this.ButtonWizardVisibility2.GetComponent<ButtonWizardScript>().UpdateVisibility(playerData, ScriptGame);
+        this.ButtonWizardVisibility3.GetComponent<ButtonWizardScript>().UpdateVisibility(playerData, ScriptGame);
 
-        ButtonWizardScript script7 = this.ButtonWizardDouble1.GetComponent<ButtonWizardScript>();
-        script7.UpdateVisibility(playerData, ScriptGame);
-        ButtonWizardScript script8 = this.ButtonWizardDouble2.GetComponent<ButtonWizardScript>();
-        script8.UpdateVisibility(playerData, ScriptGame);
-        ButtonWizardScript script9 = this.ButtonWizardDouble3.GetComponent<ButtonWizardScript>();
-        script9.UpdateVisibility(playerData, ScriptGame);
+        this.ButtonWizardDouble1.GetComponent<ButtonWizardScript>().UpdateVisibility(playerData, ScriptGame);
+        this.ButtonWizardDouble2.GetComponent<ButtonWizardScript>().UpdateVisibility(playerData, ScriptGame);
+        this.ButtonWizardDouble3.GetComponent<ButtonWizardScript>().UpdateVisibility(playerData, ScriptGame);
     }
 
     void UpdateWizardCountdown()
@@ -371,21 +362,21 @@ public class WorldScript : MonoBehaviour
     {        
         if (Settings.SoundOn == true)
         {            
-            GameObject Sound = Instantiate(WindSoundPrefab);
+            Instantiate(WindSoundPrefab);
         }
     }
     void PlayCoinSound()
     {
         if (Settings.SoundOn == true)
         {
-            GameObject Sound = Instantiate(CoinSoundPrefab);
+            Instantiate(CoinSoundPrefab);
         }
     }
     public void PlayKeySound()
     {
         if (Settings.SoundOn == true)
         {
-            GameObject Sound = Instantiate(KeySoundPrefab);
+            Instantiate(KeySoundPrefab);
         }
     }
     public void AddCoins(int i)
@@ -406,8 +397,7 @@ public class WorldScript : MonoBehaviour
     }
     bool SceneExists(int iBuild)
     {
-        bool bSceneExists = Application.CanStreamedLevelBeLoaded(iBuild);
-        return bSceneExists;
+        return Application.CanStreamedLevelBeLoaded(iBuild);
     }
     SettingsData GetSettings()
     {
