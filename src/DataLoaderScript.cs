@@ -75,20 +75,15 @@ public class DataLoaderScript : MonoBehaviour
     private PlayerData LoadPlayerData()
     {
         PlayerData PD = null;
-        // 1
         string fileName = FileNamePlayer + ".dat";
         if (DoesFileExist(fileName))
         {
-            // 2
             BinaryFormatter bf = new BinaryFormatter();
             // The binder restricts deserialization to the save data types listed in
             // SaveDataBinder.
             bf.Binder = new SaveDataBinder();
-            // 3
             FileStream file = File.Open(Path.Combine(Application.persistentDataPath, fileName), FileMode.Open);
-            // 4
             PD = (PlayerData)bf.Deserialize(file);
-            // 5
             file.Close();
         }
         else
@@ -122,9 +117,7 @@ public class DataLoaderScript : MonoBehaviour
     {
 
 
-        // 2
         string fileName = FileNamePlayer + ".dat";
-        // 3
         BinaryFormatter bf = new BinaryFormatter();
         FileStream file;
 
@@ -137,9 +130,7 @@ public class DataLoaderScript : MonoBehaviour
             file = File.Create(Path.Combine(Application.persistentDataPath, fileName));
         }
 
-        // 4
         bf.Serialize(file, playerData);
-        // 5
         file.Close();
     }
 
@@ -148,18 +139,13 @@ public class DataLoaderScript : MonoBehaviour
     {
         print("Print Load Quest Data");
         QuestData QD = null;
-        // 1
         string fileName = FileNameQuestData + ".dat";
         if (DoesFileExist(fileName))
         {
-            // 2
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SaveDataBinder();
-            // 3
             FileStream file = File.Open(Path.Combine(Application.persistentDataPath, fileName), FileMode.Open);
-            // 4
             QD = (QuestData)bf.Deserialize(file);
-            // 5
             file.Close();
         }
         else
@@ -290,9 +276,7 @@ public class DataLoaderScript : MonoBehaviour
     private void WriteQuestData()
     {
 
-        // 2
         string fileName = FileNameQuestData + ".dat";
-        // 3
         BinaryFormatter bf = new BinaryFormatter();
         FileStream file;
 
@@ -305,9 +289,7 @@ public class DataLoaderScript : MonoBehaviour
             file = File.Create(Path.Combine(Application.persistentDataPath, fileName));
         }
 
-        // 4
         bf.Serialize(file, questData);
-        // 5
         file.Close();
     }
 
@@ -333,18 +315,13 @@ public class DataLoaderScript : MonoBehaviour
     private SettingsData LoadSettings()
     {
         SettingsData SD = null;
-        // 1
         string fileName = FileNameSettingsData + ".dat";
         if (DoesFileExist(fileName))
         {
-            // 2
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new SaveDataBinder();
-            // 3
             FileStream file = File.Open(Path.Combine(Application.persistentDataPath, fileName), FileMode.Open);
-            // 4
             SD = (SettingsData)bf.Deserialize(file);
-            // 5
             file.Close();
         }
         else
@@ -371,9 +348,7 @@ public class DataLoaderScript : MonoBehaviour
     {
 
 
-        // 2
         string fileName = FileNameSettingsData + ".dat";
-        // 3
         BinaryFormatter bf = new BinaryFormatter();
         FileStream file;
 
@@ -386,9 +361,7 @@ public class DataLoaderScript : MonoBehaviour
             file = File.Create(Path.Combine(Application.persistentDataPath, fileName));
         }
 
-        // 4
         bf.Serialize(file, settingsData);
-        // 5
         file.Close();
     }
 
