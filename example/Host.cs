@@ -90,7 +90,7 @@ public static class Host
         return "";
     }
 
-    static int FrameCount(string seconds) => (int)Math.Round(float.Parse(seconds, Invariant) * 60);
+    static int FrameCount(string seconds) => (int)Math.Round(float.Parse(seconds, Invariant) / Engine.FrameTime);
 
     /// <summary>Plays frames; a frame that loads a scene is followed by the new scene's first.</summary>
     static void Frames(int count)
